@@ -1,0 +1,50 @@
+using GarnoNo;
+using GarnoNo.Haptic;
+using TMPro;
+using UnityEngine;
+
+public class RubyItem : PoolableObject
+{
+	[SerializeField] private TextMeshPro collectedAmount;
+
+	private void Awake()
+	{
+	}
+
+	public override void Init()
+	{
+		// The trigger is cleared so a reused ruby does not replay the collect animation.
+		animator.ResetTrigger("Collect");
+	}
+
+	public override void CleanUp()
+	{
+	}
+
+	public void RubyCollected()
+	{
+		// Fever mode doubles the value, so the label must match the amount passed to
+		// IncreaseCurrency.
+		collectedAmount.text = MonoSingleton<GameManager>.Instance.IsFeverMode ? "+2" : "+1";
+
+		animator.SetTrigger("Collect");
+
+		MonoSingleton<MissionsManager>.Instance.EventReport(MissionsType.RubiesCollected,
+			MonoSingleton<GameManager>.Instance.IsFeverMode ? 2 : 1);
+
+		SoundManager.PlaySound(AudioTypes.RubyCollect);
+		MonoSingleton<MissionsManager>.Instance.EventReport(MissionsType.RubiesCollected, 1);
+	}
+
+	private void OnTriggerEnter2D(Collider2D other)
+	{
+		if (other.gameObject.CompareTag("Car"))
+		{
+			iOSHapticFeedback.Instance.Trigger(iOSHapticFeedback.iOSFeedbackType.ImpactLight);
+			RubyCollected();
+
+			// Currency is credited here once for each car contact.
+			MonoSingleton<GameManager>.Instance.IncreaseCurrency(MonoSingleton<GameManager>.Instance.IsFeverMode ? 2 : 1);
+		}
+	}
+}
