@@ -4,6 +4,13 @@ using GarnoNo;
 using GarnoNo.Popup;
 using UnityEngine;
 
+public enum DailyRewardState
+{
+	Waiting,
+	Ready,
+	Claimed
+}
+
 public class DailyRewardsManager : MonoSingleton<DailyRewardsManager>
 {
 	private bool isTimestampLoaded;

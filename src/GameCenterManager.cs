@@ -14,6 +14,10 @@ public class GameCenterManager : MonoSingleton<GameCenterManager>
 
     public override void Init()
     {
+        base.Init();
+        PlayGamesPlatform.InitializeInstance(ClientConfiguration);
+        PlayGamesPlatform.Activate();
+        AuthenticateUser();
     }
 
     private void HandleSignInResult(bool success)
@@ -23,14 +27,18 @@ public class GameCenterManager : MonoSingleton<GameCenterManager>
 
     void AuthenticateUser()
     {
+        Social.localUser.Authenticate(HandleSignInResult);
     }
 
     public void PostScoreOnLeaderBoard(int myScore)
     {
+        if (IsLoginSuccessful)
+            Social.ReportScore(myScore, LeaderboardId, null);
     }
 
     public void ShowLeaderboard()
     {
+        Social.ShowLeaderboardUI();
     }
 
     /// <summary>

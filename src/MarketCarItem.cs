@@ -7,6 +7,13 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+public enum MarketItemState
+{
+    Locked,
+    Unlocked,
+    Selected
+}
+
 /// <summary>
 /// One shop tile for a single car; shows exactly one unlock or select control for the car's current
 /// state and animates the car image.

@@ -3,6 +3,17 @@ using GarnoNo;
 using UnityEngine;
 using UnityEngine.Events;
 
+public enum MissionsType
+{
+    TotalPerfects,
+    ConsecInitialPerfects,
+    MaxConsecPerfectCount,
+    TimesEnteredFever,
+    RubiesCollected
+}
+
+[System.Serializable]
+public class ReorderableListBaseMission : ReorderableList<BaseMission> { }
 
 /// <summary>
 /// Missions are kept in order. The active mission is the first one neither skipped nor completed.

@@ -5,6 +5,19 @@ using UnityEngine.Events;
 
 using GarnoNo;
 
+public enum RoadTypes
+{
+	Straight,
+	LeftHalfTurn,
+	RightHalfTurn,
+	LeftFullTurn,
+	RightFullTurn,
+	LeftBackTurn,
+	RightBackTurn,
+	TurnLeft,
+	TurnRight
+}
+
 [System.Serializable]
 public class ReorderableListLevel : ReorderableList<RoadLevelDetails> { }
 

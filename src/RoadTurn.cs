@@ -1,4 +1,5 @@
 using UnityEngine;
+using GarnoNo;
 
 public class RoadTurn : RoadObject
 {

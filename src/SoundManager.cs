@@ -4,14 +4,24 @@ using UnityEngine;
 using UnityEngine.Audio;
 using GarnoNo;
 
-[Serializable]
-public class ReorderableList_AudioClip : GenericList<AudioClip>
+public enum AudioTypes
 {
-	// no implementation required
+	Popup,
+	SlideOpen,
+	MenuScroll,
+	Error,
+	UnlockCar,
+	RubyCollect,
+	RubyBonus,
+	HappySuccess,
+	DailyClaim,
+	DailyCarUnlock,
+	Tick,
+	Tock
 }
 
 [Serializable]
-public class ReorderableList_AudioMixerGroup : GenericList<AudioMixerGroup>
+public class ReorderableList_AudioClip : GenericList<AudioClip>
 {
 	// no implementation required
 }

@@ -5,6 +5,13 @@ using UnityEngine.UI;
 
 namespace GarnoNo.Popup
 {
+    public enum PopupBackgroundType
+    {
+        None,
+        WithBlur,
+        WithDarkBG
+    }
+
     /// <summary>
     /// Opens popups with a scale-in animation over one shared background. The background is hidden
     /// only when the last active popup closes.
