@@ -23,7 +23,6 @@ public static class Prefabs
     public static DailyRewardsPopup DailyRewardsPopup;
     public static MissionsPopup MissionsPopup;
     public static PopupMarket PopupMarket;
-    public static GameObject RubyFlowIcon;
 
     public const float RoadWidth = 2.5f, StraightLength = 4.25f;
 
@@ -63,9 +62,6 @@ public static class Prefabs
         trail.startColor = new Color(0.2f, 0.2f, 0.2f, 0.6f);
         trail.endColor = new Color(0.2f, 0.2f, 0.2f, 0f);
         WheelTrail.Set("trail", trail);
-
-        RubyFlowIcon = S.Image("RubyFlowIcon", Root).gameObject;
-        RubyFlowIcon.GetComponent<Image>().sprite = S.Sprite("Ruby");
 
         MissionButton = BuildMissionButton();
         MarketCarItem = BuildMarketCarItem();

@@ -188,15 +188,14 @@ public static class Scenes
         List<MenuButtonItem> left = new List<MenuButtonItem>
         {
             MenuItem("MarketButton", menu.transform, -140, 300, menu.OnCarMarketButtonTap),
-            MenuItem("DailyRewardsButton", menu.transform, -140, 200, daily.ShowDailyRewards),
+            MenuItem("LeaderboardButton", menu.transform, -140, 200, menu.OnLeaderboardButtonTap),
             MenuItem("RemoveAdsButton", menu.transform, -140, 100, menu.OnNoAdsButtonTap)
         };
         List<MenuButtonItem> right = new List<MenuButtonItem>
         {
             MenuItem("MissionsButton", menu.transform, 140, 300, menu.OnMissonsButtonTap),
             MenuItem("ReviewButton", menu.transform, 140, 200, menu.OnReviewButtonTap),
-            MenuItem("InstagramButton", menu.transform, 140, 100, menu.OnInstagramButtonTap),
-            MenuItem("LeaderboardButton", menu.transform, 140, 0, menu.OnLeaderboardButtonTap)
+            MenuItem("InstagramButton", menu.transform, 140, 100, menu.OnInstagramButtonTap)
         };
         menu.Set("leftButtons", left).Set("rightButtons", right).Set("missionsPopupTemplate", Prefabs.MissionsPopup)
             .Set("popupMarketTemplate", Prefabs.PopupMarket).Set("currency", currency);
@@ -252,7 +251,10 @@ public static class Scenes
         continueRoot.gameObject.AddComponent<CanvasGroup>().alpha = 0;
         ContinuePanel continuePanel = continueRoot.gameObject.AddComponent<ContinuePanel>();
         Button("ContinueButton", continueRoot, continuePanel.ContinueButtonPressed);
-        continuePanel.Set("noThanksButton", Button("NoThanksButton", continueRoot, continuePanel.NoThanksButtonPressed))
+        // "No thanks" turns interactable once it has faded in during the countdown.
+        Button noThanks = Button("NoThanksButton", continueRoot, continuePanel.NoThanksButtonPressed);
+        noThanks.interactable = false;
+        continuePanel.Set("noThanksButton", noThanks)
             .Set("countdownRing", Image("CountdownRing", continueRoot)).Set("countdownImage", Image("CountdownImage", continueRoot).transform)
             .Set("glowImage", Image("Glow", continueRoot));
         continueRoot.gameObject.SetActive(false);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 
@@ -32,7 +31,7 @@ namespace GarnoNo
 
         /// <summary>
         /// Below 1000 the plain number; above, one decimal cut (not rounded) and K, M or B:
-        /// 1500 gives "1.5K", 2345678 gives "2.3M".
+        /// 1500 gives "1.5K", 2345678 gives "2.3M", 2000 gives "2K".
         /// </summary>
         public static string AbbrivateNum(this ulong num)
         {
@@ -41,15 +40,16 @@ namespace GarnoNo
                 return num.ToString();
             }
 
-            double value = num;
-            int suffix = -1;
-            while (value >= 1000 && suffix < numSuffixes.Length - 1)
+            int suffix = 0;
+            ulong unit = 1000;
+            while (num / unit >= 1000 && suffix < numSuffixes.Length - 1)
             {
-                value /= 1000;
+                unit *= 1000;
                 suffix++;
             }
-            value = System.Math.Floor(value * 10) / 10;
-            return value.ToString("0.#", CultureInfo.InvariantCulture) + numSuffixes[suffix];
+            ulong tenths = num / (unit / 10);
+            string whole = (tenths / 10).ToString();
+            return (tenths % 10 == 0 ? whole : whole + "." + tenths % 10) + numSuffixes[suffix];
         }
 
         /// <summary>
