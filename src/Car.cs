@@ -260,6 +260,7 @@ public class Car : GarnoNo.RGMonoBehaviour
 	private void ChangeSortingLayer(string newSortingLayer)
 	{
 		sortingLayer = newSortingLayer;
+		gameObject.layer = LayerMask.NameToLayer(sortingLayer);
 
 		spriteRenderer.sortingLayerName = sortingLayer;
 		trailRenderer.sortingLayerName = sortingLayer;

@@ -33,7 +33,6 @@ public class RubyItem : PoolableObject
 			MonoSingleton<GameManager>.Instance.IsFeverMode ? 2 : 1);
 
 		SoundManager.PlaySound(AudioTypes.RubyCollect);
-		MonoSingleton<MissionsManager>.Instance.EventReport(MissionsType.RubiesCollected, 1);
 	}
 
 	private void OnTriggerEnter2D(Collider2D other)

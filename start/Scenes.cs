@@ -15,8 +15,12 @@ public static class Scenes
     public static void Register()
     {
         Host.DeclareLayers("Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "Road", "OverRoad", "DeactiveRoad");
-        // The car stays on Default; roads it has left go to DeactiveRoad and no longer stop it.
-        Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Default"), LayerMask.NameToLayer("DeactiveRoad"));
+        // The car's physics layer follows its sorting layer (Road or OverRoad): the roads of the other level, and the
+        // roads it has left (DeactiveRoad), do not stop it.
+        int road = LayerMask.NameToLayer("Road"), overRoad = LayerMask.NameToLayer("OverRoad"), deactive = LayerMask.NameToLayer("DeactiveRoad");
+        Physics2D.IgnoreLayerCollision(road, overRoad);
+        Physics2D.IgnoreLayerCollision(road, deactive);
+        Physics2D.IgnoreLayerCollision(overRoad, deactive);
         Host.RegisterScene("Boot", BuildBoot);
         Host.RegisterScene("GameScene", BuildGame);
     }
@@ -84,6 +88,7 @@ public static class Scenes
         // The car, on the third road piece (roads start at (0,-8.5) heading +y, straights 4.25 long).
         Car car = Add<Car>("Car");
         car.tag = "Car";
+        car.gameObject.layer = LayerMask.NameToLayer("Road");
         car.transform.position = new Vector3(0, 1.5f, 0);
         car.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite("Car");
         Rigidbody2D body = car.gameObject.AddComponent<Rigidbody2D>();
