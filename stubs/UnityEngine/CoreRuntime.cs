@@ -234,7 +234,7 @@ namespace UnityEngine
                 bool want = active && mb.enabled && mb.awoken;
                 if (want == mb.enabledState) continue;
                 mb.enabledState = want;
-                if (!want) foreach (var co in mb.coroutines.ToList()) co.Stop();
+                if (!active) foreach (var co in mb.coroutines.ToList()) co.Stop();
                 Messages.Call(mb, want ? "OnEnable" : "OnDisable");
             }
             foreach (var child in go.transform.Children.ToList()) Sync(child.gameObject);
