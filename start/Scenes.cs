@@ -75,7 +75,8 @@ public static class Scenes
         cam.orthographicSize = 8.5f;
         cam.transform.localPosition = new Vector3(0, 0, -10);
         Shake shake = cam.gameObject.AddComponent<Shake>();
-        BackgroundHandler background = cam.gameObject.AddComponent<BackgroundHandler>().Set("targetCamera", cam);
+        // On the rig, so that the zoom's iTween.Stop on the camera does not stop a colour change.
+        BackgroundHandler background = follow.gameObject.AddComponent<BackgroundHandler>().Set("targetCamera", cam);
         LevelChangerUIHandler zoom = cam.gameObject.AddComponent<LevelChangerUIHandler>().Set("currentCamera", cam);
         Camera uiCam = Add<Camera>("UICamera");
         uiCam.orthographic = true;
