@@ -31,7 +31,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Cloner.Clone(original, null);
 
         public static void Destroy(Object obj, float t = 0f) { if (obj) Host.ScheduleDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (obj) Host.DestroyNow(obj); }
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => Host.FindObjects(type).FirstOrDefault();
@@ -194,14 +193,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine routine) => routine?.Stop();
 
-        public void StopAllCoroutines()
-        {
-            foreach (var co in coroutines.ToList()) co.Stop();
-        }
-
         public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
-
-        public void CancelInvoke() => Host.CancelInvokes(this);
     }
 
     public class ScriptableObject : Object

@@ -6,7 +6,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary }
 
     public struct Touch
     {
@@ -62,14 +62,12 @@ namespace UnityEngine
         public static Vector3 mousePosition => pointer;
         public static bool GetMouseButton(int button) => button == 0 && down;
         public static bool GetMouseButtonDown(int button) => button == 0 && down && !wasDown;
-        public static bool GetMouseButtonUp(int button) => button == 0 && !down && wasDown;
         public static bool GetKeyDown(KeyCode key) => pressedThisFrame.Contains(key);
-        public static bool GetKey(KeyCode key) => pressedThisFrame.Contains(key);
         public static float GetAxis(string axisName) => 0f;
         public static float GetAxisRaw(string axisName) => 0f;
     }
 
-    public static class SleepTimeout { public const int NeverSleep = -1; public const int SystemSetting = -2; }
+    public static class SleepTimeout { public const int NeverSleep = -1; }
 
     public static class Screen
     {
@@ -118,7 +116,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { DeleteKey(key); store.Ints[key] = value; }
         public static void SetFloat(string key, float value) { DeleteKey(key); store.Floats[key] = value; }
         public static void SetString(string key, string value) { DeleteKey(key); store.Strings[key] = value; }
-        public static bool HasKey(string key) => store.Ints.ContainsKey(key) || store.Floats.ContainsKey(key) || store.Strings.ContainsKey(key);
 
         public static void DeleteKey(string key)
         {
@@ -126,8 +123,6 @@ namespace UnityEngine
             store.Floats.Remove(key);
             store.Strings.Remove(key);
         }
-
-        public static void DeleteAll() => store = new Store();
 
         public static void Save()
         {

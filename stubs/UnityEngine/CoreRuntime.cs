@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static int frameCount { get; internal set; }
         public static float time { get; internal set; }
-        public static float unscaledTime { get; internal set; }
         public static float deltaTime => Frame * timeScale;
         public static float unscaledDeltaTime => Frame;
         public static float fixedDeltaTime { get; set; } = Frame;
@@ -35,9 +34,7 @@ namespace UnityEngine
 
     public class YieldInstruction { }
     public class WaitForEndOfFrame : YieldInstruction { }
-    public class WaitForFixedUpdate : YieldInstruction { }
     public class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) => this.seconds = seconds; }
-    public class WaitForSecondsRealtime : YieldInstruction { internal readonly float seconds; public WaitForSecondsRealtime(float time) => seconds = time; }
 
     public sealed class Coroutine : YieldInstruction
     {
@@ -45,7 +42,7 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal IEnumerator Root { get; }
         internal bool Done { get; private set; }
-        float scaledUntil = -1f, unscaledUntil = -1f;
+        float until = -1f;
         bool endOfFrame;
         Coroutine waitingFor;
 
@@ -68,12 +65,12 @@ namespace UnityEngine
             if (endOfFrame) return frameEnd;
             if (frameEnd) return false;
             if (waitingFor != null && !waitingFor.Done) return false;
-            return Time.time >= scaledUntil && Time.unscaledTime >= unscaledUntil;
+            return Time.time >= until;
         }
 
         internal void Advance()
         {
-            scaledUntil = unscaledUntil = -1f;
+            until = -1f;
             endOfFrame = false;
             waitingFor = null;
             while (!Done)
@@ -90,8 +87,7 @@ namespace UnityEngine
                 switch (stack.Peek().Current)
                 {
                     case IEnumerator nested: stack.Push(nested); continue;
-                    case WaitForSeconds w: scaledUntil = Time.time + w.seconds; return;
-                    case WaitForSecondsRealtime w: unscaledUntil = Time.unscaledTime + w.seconds; return;
+                    case WaitForSeconds w: until = Time.time + w.seconds; return;
                     case WaitForEndOfFrame _: endOfFrame = true; return;
                     case Coroutine c: waitingFor = c; return;
                     default: return;
@@ -168,7 +164,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); allComponents.Clear(); loadedScenes.Clear();
             endOfFrame.Clear(); destroyQueue.Clear(); invokes.Clear(); Errors.Clear();
             building = 0; buildingScene = null;
-            Time.frameCount = 0; Time.time = Time.unscaledTime = 0f; Time.timeScale = 1f;
+            Time.frameCount = 0; Time.time = 0f; Time.timeScale = 1f;
             Input.Reset();
             Physics2D.Reset();
             PlayerPrefs.UseMemory();
@@ -293,7 +289,6 @@ namespace UnityEngine
         {
             Time.frameCount++;
             Time.time += Time.deltaTime;
-            Time.unscaledTime += Time.unscaledDeltaTime;
             Input.BeginFrame();
 
             for (bool any = true; any;)
@@ -408,16 +403,14 @@ namespace UnityEngine.SceneManagement
         readonly SceneData data;
         internal Scene(SceneData data) => this.data = data;
         public string name => data?.name;
-        public bool isLoaded => data != null && Host.loadedScenes.Contains(data);
     }
 
-    public class AsyncOperation : YieldInstruction { public bool isDone => true; }
+    public class AsyncOperation : YieldInstruction { }
 
     public static class SceneManager
     {
         public static int sceneCount => Host.loadedScenes.Count;
         public static Scene GetSceneAt(int index) => new Scene(Host.loadedScenes[index]);
-        public static Scene GetActiveScene() => new Scene(Host.loadedScenes.FirstOrDefault());
 
         public static void LoadScene(string sceneName, LoadSceneMode mode = LoadSceneMode.Single) => Host.QueueLoad(sceneName, mode);
 

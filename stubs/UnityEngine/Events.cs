@@ -26,11 +26,6 @@ namespace UnityEngine.Events
         // Runtime listeners, not serialized.
         protected Delegate m_Calls;
 
-        public void RemoveAllListeners()
-        {
-            m_Calls = null;
-        }
-
         internal void AddPersistentCall(Object target, string methodName)
         {
             m_PersistentCalls.Add(new PersistentCall { target = target, methodName = methodName });

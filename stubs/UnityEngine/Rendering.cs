@@ -7,12 +7,10 @@ namespace UnityEngine
     {
         [SerializeField] private bool m_Enabled = true;
         [SerializeField] private string m_SortingLayerName = "Default";
-        [SerializeField] private int m_SortingOrder;
         [SerializeField] private Material m_Material;
 
         public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
-        public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
         public Material material { get { return m_Material; } set { m_Material = value; } }
     }
 
@@ -98,8 +96,6 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public void SetFloat(string name, float value) { parameters[name] = value; }
 
-        public bool GetBool(string name) { return GetFloat(name) != 0f; }
-        public int GetInteger(string name) { return (int)GetFloat(name); }
 
         public float GetFloat(string name)
         {
@@ -138,15 +134,6 @@ namespace UnityEngine
         public void Render() { }
 
         // Orthographic projection over the whole screen; z is the distance along the camera's forward axis.
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            float halfHeight = m_OrthographicSize;
-            float halfWidth = halfHeight * Screen.width / Screen.height;
-            var local = new Vector3((position.x / Screen.width * 2f - 1f) * halfWidth,
-                (position.y / Screen.height * 2f - 1f) * halfHeight, position.z);
-            return transform.position + transform.rotation * local;
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             float halfHeight = m_OrthographicSize;
@@ -236,7 +223,6 @@ namespace UnityEngine
         public static Color color { get; set; }
 
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
     }
 
     public static class GUILayout

@@ -49,7 +49,6 @@ namespace UnityEngine.EventSystems
 
         private GameObject selected;
 
-        public GameObject currentSelectedGameObject { get { return selected; } }
 
         // There is no UI ray casting, so the pointer is never over UI.
         public bool IsPointerOverGameObject()
