@@ -81,6 +81,10 @@ public class CarTests
         Assert.True(Bot.Play(() => Game.Score == Game.GameSettings.MinimumScoreForContinue));
         Assert.True(Bot.StepUntil(() => Game.IsFinished));
         Assert.True(Bot.StepUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Button>().Any(b => b.gameObject.name == "ContinueButton"), 60));
+        // The no-thanks button turns clickable only when its fade-in completes.
+        UnityEngine.UI.Button noThanks = Object.FindObjectsOfType<UnityEngine.UI.Button>().Single(b => b.gameObject.name == "NoThanksButton");
+        Assert.False(noThanks.interactable);
+        Assert.True(Bot.StepUntil(() => noThanks.interactable, 180));
 
         Program.Execute("click ContinueButton");
         TMP_Text countdown = Object.FindObjectsOfType<TMP_Text>().First(t => t.gameObject.name == "ResumeCountdownText");

@@ -350,6 +350,10 @@ public class MetaTests
         Assert.True(blurShown());
         Program.Execute("click MarketButton");
         Host.Run(0.3f);
+        // Each popup has scaled in to full size over the faded-in blur.
+        Assert.Equal(Vector3.one, missions.transform.localScale);
+        Assert.Equal(Vector3.one, Object.FindObjectOfType<PopupMarket>().transform.localScale);
+        Assert.Equal(1f, Object.FindObjectsOfType<RawImage>().Single(r => r.gameObject.name == "BlurImage").color.a);
         Assert.Contains(Object.FindObjectsOfType<Camera>(), c => !c.enabled);
 
         missions.CloseButtonPressed();
