@@ -293,8 +293,10 @@ public class Car : GarnoNo.RGMonoBehaviour
 
 	public void TransitionMid()
 	{
-		// The colour level has just moved on: the trails take the new level colour.
+		// The colour level has just moved on: the trails and the top panel take the new level.
 		GameManager.Instance.UpdateFeverValues();
+		var roads = RoadFactory.Instance;
+		topPanel.LevelUp(roads.GetCurrentLevelColor(), roads.GetLevelPointToChange(0), roads.GetLevelPointToChange(1));
 	}
 
 	public void TransitionEnd()

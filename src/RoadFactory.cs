@@ -82,6 +82,12 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
         return this.roadLevels.List.ElementAt(this.currentColorLevel).BackgroundColor;
     }
 
+    // The PointToChange of the colour level offset levels past the current one; 0 past the last level.
+    public int GetLevelPointToChange(int offset) {
+        int level = this.currentColorLevel + offset;
+        return level < this.roadLevels.List.Count ? this.roadLevels.List.ElementAt(level).PointToChange : 0;
+    }
+
 	// Use this for initialization
 	void Start () {
         this.isRoadHigh = false;

@@ -121,5 +121,16 @@ public static class Program
         foreach (TMP_Text text in UnityEngine.Object.FindObjectsOfType<TMP_Text>().Where(t => t.isActiveAndEnabled))
             Host.Log(text.gameObject.name + ": " + text.text);
         Host.Log("buttons: " + string.Join(", ", ActiveButtons().Select(b => b.gameObject.name)));
+        Car car = UnityEngine.Object.FindObjectOfType<Car>();
+        if (car == null || !GameManager.Instance.IsStarted || GameManager.Instance.IsFinished) return;
+        RoadObject road = RoadFactory.Instance.GetActiveRoad();
+        Vector3 position = car.transform.position;
+        string turn = road == null ? "no lit turn" : string.Format(CultureInfo.InvariantCulture, "lit turn: {0}, entry {1:0.0} away, exit heading {2}",
+            road.GetRoadType(), Vector2.Distance(position, road.transform.position), Heading(road.GetEndPoint()));
+        Host.Log(string.Format(CultureInfo.InvariantCulture, "car: ({0:0.00}, {1:0.00}) heading {2}, rope {3}; {4}",
+            position.x, position.y, Heading(car.transform), car.HasActiveRopeConnection ? "on" : "off", turn));
     }
+
+    // Degrees counter-clockwise from +x of the way the object faces (its up), 0 to 359.
+    static int Heading(Transform t) => Mathf.RoundToInt(Mathf.Repeat(Mathf.Atan2(t.up.y, t.up.x) * Mathf.Rad2Deg, 360f)) % 360;
 }

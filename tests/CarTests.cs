@@ -125,6 +125,9 @@ public class CarTests
         Assert.True(Game.IsFeverMode);
         Assert.Equal(rubies * 2, CarUserDataManager.Instance.Currency);
         Assert.NotEqual(level0, Roads.GetCurrentLevelColor());
+        // The top panel moves on to the second level's range, 10 to 25 shifted by one.
+        Assert.Equal("11", Text("StartPointText"));
+        Assert.Equal("26", Text("DestinationText"));
         Assert.Empty(Host.Errors);
     }
 

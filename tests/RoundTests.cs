@@ -22,4 +22,22 @@ public class RoundTests
         Assert.False(GameManager.Instance.IsFinished);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void APausedRoundStandsStillUntilItResumesAndThenGoesOn()
+    {
+        Program.Boot();
+        Program.Execute("tap");
+        Program.Execute("wait 1");
+        Transform car = Object.FindObjectOfType<Car>().transform;
+        Vector3 paused = car.position;
+        Program.Execute("pause");
+        Program.Execute("wait 2");
+        Program.Execute("resume");
+
+        Assert.Equal(paused, car.position);
+        Program.Execute("wait 0.2");
+        Assert.True(car.position.y > paused.y + 1f);
+        Assert.False(GameManager.Instance.IsFinished);
+    }
 }

@@ -156,6 +156,8 @@ namespace UnityEngine
         internal static string[] layers = new string[32];
         static int building;
         static SceneData buildingScene;
+        // In the background (OnApplicationPause(true)) no frames run until the app comes back.
+        static bool paused;
 
         public static void Reset()
         {
@@ -163,7 +165,7 @@ namespace UnityEngine
             foreach (var c in allComponents) c.destroyed = true;
             objects.Clear(); behaviours.Clear(); allComponents.Clear(); loadedScenes.Clear();
             endOfFrame.Clear(); destroyQueue.Clear(); invokes.Clear(); Errors.Clear();
-            building = 0; buildingScene = null;
+            building = 0; buildingScene = null; paused = false;
             Time.frameCount = 0; Time.time = 0f; Time.timeScale = 1f;
             Input.Reset();
             Physics2D.Reset();
@@ -287,6 +289,7 @@ namespace UnityEngine
         /// One frame of 1/60 s in Unity's order.
         public static void Step()
         {
+            if (paused) return;
             Time.frameCount++;
             Time.time += Time.deltaTime;
             Input.BeginFrame();
@@ -346,7 +349,11 @@ namespace UnityEngine
         public static void PointerUp() => Input.SetPointer(false, Input.mousePosition);
         public static void PressKey(KeyCode key) => Input.Press(key);
 
-        public static void Pause(bool paused) => Broadcast("OnApplicationPause", paused);
+        public static void Pause(bool paused)
+        {
+            Host.paused = paused;
+            Broadcast("OnApplicationPause", paused);
+        }
 
         public static void Quit()
         {
