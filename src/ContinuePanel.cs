@@ -45,6 +45,7 @@ public class ContinuePanel : RGMonoBehaviour
         countdownRing.fillAmount = 1f;
 
         OnNoThanksFadeUpdate(0f);
+        noThanksButton.transform.localScale = Vector3.one;
 
         float del = delay;
         iTween.ScaleTo(countdownImage.gameObject, iTween.Hash("scale", Vector3.one, "time", 0.5f, "delay", del, "easetype", iTween.EaseType.easeOutBack));

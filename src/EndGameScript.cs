@@ -53,6 +53,8 @@ public class EndGameScript : RGMonoBehaviour
         // previous one.
         currentScoreText.transform.localScale = retryButton.transform.localScale = rubyBonusButton.transform.localScale = bestScoreGroup.transform.localScale = Vector3.zero;
 
+        // Removed first so an end screen shown again in the same round adds it only once.
+        rubyBonusButton.OnRewardCollected -= OnRewardCollected;
         rubyBonusButton.OnRewardCollected += OnRewardCollected;
 
         // Matches the 0.2 s fade-in before the elements start popping.

@@ -140,9 +140,9 @@ public class MenuButtons : RGMonoBehaviour
         }
     }
 
-    public void OnDisable()
+    public void OnDestroy()
     {
-        // Stop listening to events
+        // Stop listening to events; a hidden menu still disables the ads button
         if (MonoSingleton<PurchaseManager>.Instance != null)
         {
             MonoSingleton<PurchaseManager>.Instance.OnAdsRemoved -= OnAdsRemoved;

@@ -27,6 +27,10 @@ public class MissionsPopup : PopupBase {
 
         this.buttons = new List<MissionButton>();
 
+        // The active mission may have reached its target since the manager last checked; settling
+        // it there moves ActiveMission on before the rows are built.
+        GarnoNo.MonoSingleton<MissionsManager>.Instance.CheckMissionCompleted();
+
         List<BaseMission> missions = GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List;
         for(int i = 0; i < missions.Count; i++) {
             BaseMission mission = missions[i];

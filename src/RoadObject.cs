@@ -63,6 +63,12 @@ public abstract class RoadObject : PoolableObject
 		enterCollider.enabled = true;
 		gameObject.layer = LayerMask.NameToLayer("Road");
 
+		// Walls are shown on the car's entry, so they are hidden again for the next use.
+		foreach (var wall in Walls)
+		{
+			wall.SetActive(false);
+		}
+
 		// activeRubies is null until Init has run once, so CleanUp can come before the first Init.
 		if (activeRubies != null)
 		{
@@ -164,7 +170,8 @@ public abstract class RoadObject : PoolableObject
 	{
 		if (other.gameObject.CompareTag("Car"))
 		{
-			// Disabled so one car entry fires OnCarEntered only once. CleanUp turns it back on.
+			// Disabled so one car entry fires OnCarEntered only once. CleanUp turns it back on and
+			// hides the walls again.
 			enterCollider.enabled = false;
 
 			foreach (var wall in Walls)

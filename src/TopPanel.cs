@@ -182,9 +182,9 @@ public class TopPanel : RGMonoBehaviour
 	{
 		int highScore = (int)RGUserDataManager.Instance.HighScore;
 
-		// Position is measured against destinationPoint alone, not the start-to-destination span.
-		// For example, a high score of 5 with destination 11 sits at about 45% of the bar.
-		float highScorePerc = Mathf.Min(highScore * 1.0f / destinationPoint, 1.0f);
+		// Position is measured over the start-to-destination span, as the bar fill is. For example,
+		// a high score of 5 with start 0 and destination 11 sits at about 45% of the bar.
+		float highScorePerc = Mathf.Min((highScore - startPoint) * 1.0f / (destinationPoint - startPoint), 1.0f);
 
 		float newXpos = barWidth * highScorePerc;
 
@@ -197,6 +197,11 @@ public class TopPanel : RGMonoBehaviour
 		{
 			highscoreBg.gameObject.SetActive(false);
 			highscoreText.gameObject.SetActive(false);
+		}
+		else
+		{
+			highscoreBg.gameObject.SetActive(true);
+			highscoreText.gameObject.SetActive(true);
 		}
 	}
 

@@ -53,10 +53,13 @@ public class CarTests
     [Fact]
     public void ACrashEndsTheRoundAndRetryStartsANewOneThatKeepsTheBest()
     {
+        const string targetEvent = "Tenjin.SendEvent player_target";
         Start();
+        // This round reaches the gameplay target: its end sends the target event, later rounds' ends don't.
+        CarUserDataManager.Instance.GameplayTime = Game.GameSettings.PlayerTargetSeconds;
         Assert.True(Bot.Play(() => Game.Score == 1));
         // Not holding at the next turn drives the car into its wall.
-        Assert.True(Bot.StepUntil(() => Game.IsFinished));
+        Assert.Contains(targetEvent, MetaTests.Capture(() => Assert.True(Bot.StepUntil(() => Game.IsFinished))));
         Assert.True(Bot.StepUntil(() => Game.IsGameOver, 60));
         Assert.Equal("1", Text("CurrentScoreText"));
         Assert.Equal("1", Text("BestScoreText"));
@@ -66,9 +69,14 @@ public class CarTests
         Assert.True(Bot.StepUntil(() => Game != first, 10));
         Assert.Equal(0, Game.Score);
         Assert.NotNull(Object.FindObjectOfType<StartMenu>());
+        // The new round's pieces come back from the pool the frame after: none shows its walls yet.
+        Host.Step();
+        RoadObject[] pieces = Object.FindObjectsOfType<RoadObject>();
+        Assert.NotEmpty(pieces);
+        Assert.All(pieces, r => Assert.False(r.transform.Find("WallLeft").gameObject.activeSelf));
 
         Program.Execute("tap");
-        Assert.True(Bot.StepUntil(() => Game.IsGameOver));
+        Assert.DoesNotContain(targetEvent, MetaTests.Capture(() => Assert.True(Bot.StepUntil(() => Game.IsGameOver))));
         Assert.Equal("0", Text("CurrentScoreText"));
         Assert.Equal("1", Text("BestScoreText"));
         Assert.Empty(Host.Errors);
@@ -124,6 +132,8 @@ public class CarTests
         Assert.False(Game.IsFinished);
         Assert.True(Game.IsFeverMode);
         Assert.Equal(rubies * 2, CarUserDataManager.Instance.Currency);
+        // The active rubies mission counts each ruby once, at its fever value.
+        Assert.Equal(rubies * 2, MissionsManager.Instance.GetCurrentActiveMission().CurrentValue);
         Assert.NotEqual(level0, Roads.GetCurrentLevelColor());
         // The top panel moves on to the second level's range, 10 to 25 shifted by one.
         Assert.Equal("11", Text("StartPointText"));

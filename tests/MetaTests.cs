@@ -19,7 +19,7 @@ public class MetaTests
     static Button FindButton(string name) => Object.FindObjectsOfType<Button>().FirstOrDefault(b => b.gameObject.name == name);
 
     // What the game logs while `body` runs.
-    static List<string> Capture(Action body)
+    internal static List<string> Capture(Action body)
     {
         List<string> lines = new List<string>();
         Action<string> log = Host.Log;
@@ -95,6 +95,9 @@ public class MetaTests
         BaseMission first = missions.GetCurrentActiveMission();
         for (int i = 0; i < first.Target; i++) missions.EventReport(first.Type, 1);
         Program.Execute("click MissionsButton");
+        // The popup settles the reached mission first: the next one is active with its skip button.
+        Assert.Equal(1, missions.ActiveMission);
+        Assert.NotNull(FindButton("SkipButton"));
         Program.Execute("click ClaimButton");
         Assert.True(first.IsClaimed);
         Assert.Equal(110 + first.Reward, Balance);
@@ -355,6 +358,8 @@ public class MetaTests
         Assert.Equal(Vector3.one, Object.FindObjectOfType<PopupMarket>().transform.localScale);
         Assert.Equal(1f, Object.FindObjectsOfType<RawImage>().Single(r => r.gameObject.name == "BlurImage").color.a);
         Assert.Contains(Object.FindObjectsOfType<Camera>(), c => !c.enabled);
+        Texture still = Object.FindObjectsOfType<RawImage>().Single(r => r.gameObject.name == "BlurImage").texture;
+        Assert.NotNull(still);
 
         missions.CloseButtonPressed();
         Host.Step();
@@ -367,6 +372,8 @@ public class MetaTests
         Host.Step();
         Assert.False(blurShown());
         Assert.All(Object.FindObjectsOfType<Camera>(), c => Assert.True(c.enabled));
+        // The blurred still goes with the background; the next popup takes a new one.
+        Assert.True(still == null);
         Assert.Empty(Host.Errors);
     }
 }

@@ -65,4 +65,15 @@ public class ToolkitTests
         Assert.InRange(samples[7].angle, -1f, 1f);
         Assert.Empty(Host.Errors);
     }
+
+    [Fact]
+    public void TheWeightedPickChoosesEachIndexAsOftenAsItsWeightAndNeverAZeroWeight()
+    {
+        Host.Reset();
+        int[] wins = new int[3];
+        for (int i = 0; i < 2000; i++) wins[GarnoNo.Helper.GetPriorityRandomIndex(0, 1, 1)]++;
+
+        Assert.Equal(0, wins[0]);
+        Assert.InRange(wins[1], 900, 1100);
+    }
 }

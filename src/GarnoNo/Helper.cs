@@ -65,7 +65,7 @@ namespace GarnoNo
         /// 
         public static int GetPriorityRandomIndex(params int[] args)
         {
-            // Null or empty weights return -1. If all weights are 0, index 0 is returned.
+            // Null or empty weights return -1, and so do weights that are all 0.
             int selectedRewardIndex = -1;
 
             //ayni tip odullerin sansi artar 
@@ -74,15 +74,15 @@ namespace GarnoNo
                 int sum = Sum(args);
 
                 int current = 0;
-                // Integer Random.Range excludes its max, so a is drawn from 0 to sum inclusive;
-                // the first running total that reaches a wins.
-                int a = UnityEngine.Random.Range(0, sum + 1);
+                // Integer Random.Range excludes its max, so a is drawn from 0 to sum - 1; the first
+                // running total above a wins, so each index wins as many draws as its weight.
+                int a = UnityEngine.Random.Range(0, sum);
 
                 for (int i = 0; i < args.Length; i++)
                 {
                     current += args[i];
 
-                    if (a <= current)
+                    if (a < current)
                     {
                         selectedRewardIndex = i;
                         break;

@@ -24,7 +24,8 @@ namespace GarnoNo
         protected void Start()
         {
             Initialize();
-            LoadPermanentScenes();
+            if (WillLoadPermanentScenes)
+                LoadPermanentScenes();
         }
 
         // The main initialization process for this class.

@@ -77,6 +77,9 @@ namespace GarnoNo.Popup
 
         private void OnDisable()
         {
+            // The still is made anew on each enable, so the one shown until now is released.
+            Destroy(image.texture);
+
             foreach (Camera camera in cameraList)
             {
                 if (camera != null)
