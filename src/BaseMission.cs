@@ -57,7 +57,7 @@ public class BaseMission : ScriptableObject
     {
         get
         {
-            return MonoSingleton<MissionsManager>.Instance.CurrentSkipPrice;
+            return MissionsManager.Instance.CurrentSkipPrice;
         }
     }
 
@@ -202,7 +202,7 @@ public class BaseMission : ScriptableObject
     public void SkipMission()
     {
         // The skip flag is only set if the currency was actually spent.
-        if (MonoSingleton<GameManager>.Instance.SpendCurrency(SkipPrice))
+        if (GameManager.Instance.SpendCurrency(SkipPrice))
         {
             IsSkipped = true;
         }

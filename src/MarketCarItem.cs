@@ -100,14 +100,14 @@ public class MarketCarItem : RGMonoBehaviour
                     break;
                 case CarUnlockType.WithRubies:
                     buyButton.gameObject.SetActive(true);
-                    var canAfford = MonoSingleton<GameManager>.Instance.CanAfford(itemDetail.ValueToUnlock);
+                    var canAfford = GameManager.Instance.CanAfford(itemDetail.ValueToUnlock);
                     buyButton.SetAffordState(canAfford);
                     priceText.text = string.Format("x {0}", itemDetail.ValueToUnlock);
                     break;
                 case CarUnlockType.DailyReward:
                     // A daily-reward car is drawn in colour when at most one more claim is needed,
                     // e.g. 7 required with 6 claimed gives 1 and shows white.
-                    if (itemDetail.ValueToUnlock - MonoSingleton<DailyRewardsManager>.Instance.ClaimedCars > 1)
+                    if (itemDetail.ValueToUnlock - DailyRewardsManager.Instance.ClaimedCars > 1)
                     {
                         carImage.color = Color.black;
                     }
@@ -160,13 +160,13 @@ public class MarketCarItem : RGMonoBehaviour
         // Wraps phasing into 0 to 1, so 1.3 behaves like 0.3 and becomes 30% of the animation time
         // as the start offset.
         phasing = Mathf.Repeat(phasing, 1f);
-        float animationTime = MonoSingleton<GameManager>.Instance.GameSettings.CarMarketAnimationTime;
+        float animationTime = GameManager.Instance.GameSettings.CarMarketAnimationTime;
         float timer = Mathf.Lerp(0f, animationTime, phasing);
-        AnimationCurve curve = MonoSingleton<GameManager>.Instance.GameSettings.CarMarketAnimation;
+        AnimationCurve curve = GameManager.Instance.GameSettings.CarMarketAnimation;
         RectTransform rt = carImage.GetComponent<RectTransform>();
         // The rest position is captured once, so the motion stays between it and
         // MaxCarAnimationHeight above it.
-        Vector2 maxAnimPos = rt.anchoredPosition + (Vector2.up * MonoSingleton<GameManager>.Instance.GameSettings.MaxCarAnimationHeight);
+        Vector2 maxAnimPos = rt.anchoredPosition + (Vector2.up * GameManager.Instance.GameSettings.MaxCarAnimationHeight);
         Vector2 minAnimPos = rt.anchoredPosition;
 
         while (true)
@@ -176,7 +176,7 @@ public class MarketCarItem : RGMonoBehaviour
             // Same rule as the colour choice in UpdateButton: locked cars, and daily cars more
             // than one claim away, hold still but keep the timer running.
             if ((itemDetail.UnlockType != CarUnlockType.DailyReward && !itemDetail.IsUnlocked) ||
-                (itemDetail.UnlockType == CarUnlockType.DailyReward && itemDetail.ValueToUnlock - MonoSingleton<DailyRewardsManager>.Instance.ClaimedCars > 1))
+                (itemDetail.UnlockType == CarUnlockType.DailyReward && itemDetail.ValueToUnlock - DailyRewardsManager.Instance.ClaimedCars > 1))
             {
                 yield return null;
                 continue;
@@ -198,7 +198,7 @@ public class MarketCarItem : RGMonoBehaviour
         CarUserDataManager.Instance.SelectedCarId = itemDetail.Id;
         Handler.UpdateUI();
         Handler.ScrollToSelected();
-        MonoSingleton<GameManager>.Instance.UpdateSelectedCar();
+        GameManager.Instance.UpdateSelectedCar();
         selectedIcon.GetComponent<Animator>().SetTrigger("Selected");
     }
 
@@ -294,7 +294,7 @@ public class MarketCarItem : RGMonoBehaviour
     {
         // SpendCurrency is only called when CanAfford is true; with no bonus button set, a failed
         // purchase gives no feedback.
-        if (MonoSingleton<GameManager>.Instance.CanAfford(itemDetail.ValueToUnlock) && MonoSingleton<GameManager>.Instance.SpendCurrency(itemDetail.ValueToUnlock))
+        if (GameManager.Instance.CanAfford(itemDetail.ValueToUnlock) && GameManager.Instance.SpendCurrency(itemDetail.ValueToUnlock))
         {
             UnlockItem();
             Handler.ScrollToSelected();

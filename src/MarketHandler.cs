@@ -43,7 +43,7 @@ public class MarketHandler : MonoBehaviour
 
     public void InitializeUI()
     {
-        randomUnlockPriceText.text = string.Format("{0}", MonoSingleton<GameManager>.Instance.GameSettings.RandomUnlockPrice);
+        randomUnlockPriceText.text = string.Format("{0}", GameManager.Instance.GameSettings.RandomUnlockPrice);
 
         this.marketButtons = new List<MarketCarItem>();
 
@@ -114,7 +114,7 @@ public class MarketHandler : MonoBehaviour
 
     public void UpdateUI()
     {
-        var canAffordRandom = MonoSingleton<GameManager>.Instance.CanAfford(MonoSingleton<GameManager>.Instance.GameSettings.RandomUnlockPrice);
+        var canAffordRandom = GameManager.Instance.CanAfford(GameManager.Instance.GameSettings.RandomUnlockPrice);
         if (unlockRandomButton != null)
         {
             unlockRandomButton.SetAffordState(canAffordRandom);
@@ -146,7 +146,7 @@ public class MarketHandler : MonoBehaviour
             // eligible car is left.
             var eligible = marketButtons.Where(o => o.IsEligibleForRandom);
             MarketCarItem unlocked = eligible.GetRandom();
-            if (unlocked != null && MonoSingleton<GameManager>.Instance.SpendCurrency(MonoSingleton<GameManager>.Instance.GameSettings.RandomUnlockPrice))
+            if (unlocked != null && GameManager.Instance.SpendCurrency(GameManager.Instance.GameSettings.RandomUnlockPrice))
             {
                 unlocked.UnlockItem();
             }

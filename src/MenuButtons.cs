@@ -37,13 +37,13 @@ public class MenuButtons : RGMonoBehaviour
         }
 
         // We want to show the missions notification icon when the menu appears
-        if (MonoSingleton<MissionsManager>.Instance.GetUnclaimedMissionCount() > 0)
+        if (MissionsManager.Instance.GetUnclaimedMissionCount() > 0)
         {
             rightButtons.ElementAt(0).ShowNotification(); // The missions button is the first one to the right
         }
 
         // Disable the ads removal button if the player already removed ads
-        if (!MonoSingleton<PurchaseManager>.Instance.HasAds)
+        if (!PurchaseManager.Instance.HasAds)
         {
             DisableAdsButton();
         }
@@ -68,7 +68,7 @@ public class MenuButtons : RGMonoBehaviour
         };
 
         // Supbscribe to PurchaseManager, in case player bought no ads events
-        MonoSingleton<PurchaseManager>.Instance.OnAdsRemoved += OnAdsRemoved;
+        PurchaseManager.Instance.OnAdsRemoved += OnAdsRemoved;
     }
 
     private void DisableAdsButton()
@@ -97,7 +97,7 @@ public class MenuButtons : RGMonoBehaviour
 
     public void OnLeaderboardButtonTap()
     {
-        MonoSingleton<GameCenterManager>.Instance.ShowLeaderboard();
+        GameCenterManager.Instance.ShowLeaderboard();
     }
 
     // ========================= Left Button Actions =========================
@@ -105,7 +105,7 @@ public class MenuButtons : RGMonoBehaviour
     public void OnCarMarketButtonTap()
     {
         var popup = Instantiate(popupMarketTemplate);
-        MonoSingleton<PopupManager>.Instance.Show(popup);
+        PopupManager.Instance.Show(popup);
         popup.Init();
     }
 
@@ -116,25 +116,25 @@ public class MenuButtons : RGMonoBehaviour
         {
             // Hide missions notification icon when popup is closed
             // But only if there's no claimable missions
-            if (MonoSingleton<MissionsManager>.Instance.GetUnclaimedMissionCount() <= 0)
+            if (MissionsManager.Instance.GetUnclaimedMissionCount() <= 0)
             {
                 rightButtons.ElementAt(0).HideNotification();
             }
         };
-        MonoSingleton<PopupManager>.Instance.Show(popup); // Display missions popup
+        PopupManager.Instance.Show(popup); // Display missions popup
         popup.Init(0.1f);
     }
 
     public void OnNoAdsButtonTap()
     {
-        MonoSingleton<PurchaseManager>.Instance.RemoveAds();
+        PurchaseManager.Instance.RemoveAds();
     }
 
     // ========================= Events Handlers =========================
 
     private void OnAdsRemoved(PurchaseEventArgs args)
     {
-        if (!MonoSingleton<PurchaseManager>.Instance.HasAds)
+        if (!PurchaseManager.Instance.HasAds)
         {
             DisableAdsButton();
         }
@@ -143,9 +143,9 @@ public class MenuButtons : RGMonoBehaviour
     public void OnDestroy()
     {
         // Stop listening to events; a hidden menu still disables the ads button
-        if (MonoSingleton<PurchaseManager>.Instance != null)
+        if (PurchaseManager.Instance != null)
         {
-            MonoSingleton<PurchaseManager>.Instance.OnAdsRemoved -= OnAdsRemoved;
+            PurchaseManager.Instance.OnAdsRemoved -= OnAdsRemoved;
         }
     }
 

@@ -121,14 +121,14 @@ public class MissionButton : PoolableObject
     
     public void SkipButtonPressed()
     {
-        MonoSingleton<MissionsManager>.Instance.MissionSkipped(missionNumber);
+        MissionsManager.Instance.MissionSkipped(missionNumber);
         Popup.ScrollToNewMission();
     }
     
     public void ClaimButtonPressed()
     {
         SoundManager.PlaySound(AudioTypes.HappySuccess);
-        MonoSingleton<MissionsManager>.Instance.MissionClaimed(missionNumber, rubyIcon);
+        MissionsManager.Instance.MissionClaimed(missionNumber, rubyIcon);
     }
 
     public override void CleanUp()

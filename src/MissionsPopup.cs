@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
+using GarnoNo;
 using GarnoNo.Popup;
 
 public class MissionsPopup : PopupBase {
@@ -29,9 +30,9 @@ public class MissionsPopup : PopupBase {
 
         // The active mission may have reached its target since the manager last checked; settling
         // it there moves ActiveMission on before the rows are built.
-        GarnoNo.MonoSingleton<MissionsManager>.Instance.CheckMissionCompleted();
+        MissionsManager.Instance.CheckMissionCompleted();
 
-        List<BaseMission> missions = GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List;
+        List<BaseMission> missions = MissionsManager.Instance.Missions.List;
         for(int i = 0; i < missions.Count; i++) {
             BaseMission mission = missions[i];
             
@@ -41,18 +42,18 @@ public class MissionsPopup : PopupBase {
                 mission.CompleteMission();
             }
 
-            MissionButton button = GarnoNo.MonoSingleton<GarnoNo.ObjectPooler>.Instance.GetPooledObject<MissionButton>();
+            MissionButton button = ObjectPooler.Instance.GetPooledObject<MissionButton>();
             button.transform.SetParent(missionsList);
             button.transform.localScale = Vector3.one;
             button.MissionInfo = mission;
-            button.Initialize(i + 1,  GarnoNo.MonoSingleton<MissionsManager>.Instance.IsActive(i));
+            button.Initialize(i + 1,  MissionsManager.Instance.IsActive(i));
             button.Popup = this;
             buttons.Add(button);
         }
 
         // Replaces any previous listener rather than adding one; it is cleared again when the
         // popup closes.
-        GarnoNo.MonoSingleton<MissionsManager>.Instance.OnMissionsUpdate = UpdateButtons;
+        MissionsManager.Instance.OnMissionsUpdate = UpdateButtons;
 
         StartCoroutine(HandleScrollAndPop(delay));
     }
@@ -64,12 +65,12 @@ public class MissionsPopup : PopupBase {
 
         LayoutRebuilder.ForceRebuildLayoutImmediate(scroll.content);
 
-        int activeMission = GarnoNo.MonoSingleton<MissionsManager>.Instance.ActiveMission;
+        int activeMission = MissionsManager.Instance.ActiveMission;
         // Maps the active index onto the scroll range: the third mission from the end gives 0
         // (bottom) and the third from the top gives 1. With 20 missions and active 10, t =
         // InverseLerp(17, 2, 9) ≈ 0.53; InverseLerp clamps outside that range.
         float scrollT = Mathf.InverseLerp(
-            GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List.Count - 3,
+            MissionsManager.Instance.Missions.List.Count - 3,
             2,
             activeMission - 1
         );
@@ -81,8 +82,8 @@ public class MissionsPopup : PopupBase {
         int popStart = 0;
         if(activeMission < 3) {
             popStart = 0;
-        } else if(activeMission > GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List.Count - 4) {
-            popStart = GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List.Count - 7;
+        } else if(activeMission > MissionsManager.Instance.Missions.List.Count - 4) {
+            popStart = MissionsManager.Instance.Missions.List.Count - 7;
         } else {
             popStart = activeMission - 3;
         }
@@ -99,20 +100,20 @@ public class MissionsPopup : PopupBase {
     }
 
     public void ScrollToNewMission() {
-        int activeMission = GarnoNo.MonoSingleton<MissionsManager>.Instance.ActiveMission;
+        int activeMission = MissionsManager.Instance.ActiveMission;
         float scrollT = Mathf.InverseLerp(
-            GarnoNo.MonoSingleton<MissionsManager>.Instance.Missions.List.Count - 3,
+            MissionsManager.Instance.Missions.List.Count - 3,
             2,
             activeMission - 1
         );
 
         // Tweens from the current position to the new target over half a second; iTween calls
         // OnScrollUpdate by name, so that method must keep its name.
-        GarnoNo.iTween.ValueTo(gameObject, GarnoNo.iTween.Hash(
+        iTween.ValueTo(gameObject, iTween.Hash(
             "from", (float) scroll.verticalNormalizedPosition,
             "to", (float) scrollT,
             "time", 0.5f,
-            "easetype", GarnoNo.iTween.EaseType.easeOutSine,
+            "easetype", iTween.EaseType.easeOutSine,
             "onupdate", "OnScrollUpdate"
         ));
     }
@@ -124,13 +125,13 @@ public class MissionsPopup : PopupBase {
     private void UpdateButtons() {
         for(int i = 0; i < this.buttons.Count; i++) {
             MissionButton button = this.buttons[i];
-            button.Initialize(i + 1,  GarnoNo.MonoSingleton<MissionsManager>.Instance.IsActive(i));
+            button.Initialize(i + 1,  MissionsManager.Instance.IsActive(i));
         }
     }
 
     public void CloseButtonPressed() {
         // Drops the callback so the manager no longer refreshes buttons of a closed popup.
-        GarnoNo.MonoSingleton<MissionsManager>.Instance.OnMissionsUpdate = null;
+        MissionsManager.Instance.OnMissionsUpdate = null;
         Close();
     }
 }

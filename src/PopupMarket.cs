@@ -85,7 +85,7 @@ public class PopupMarket : PopupBase {
         long timeDifference = (long) DateTime.UtcNow.Subtract(this.timestamp).TotalSeconds;
         // Once the configured number of seconds has passed since the first award of a cycle, the
         // cycle restarts: the timestamp becomes now and the count goes back to 0.
-        if(timeDifference >= GarnoNo.MonoSingleton<GameManager>.Instance.GameSettings.MarketRewardButtonResetSeconds) {
+        if(timeDifference >= GameManager.Instance.GameSettings.MarketRewardButtonResetSeconds) {
             this.timestamp = DateTime.UtcNow;
             this.timesAwarded = 0;
         }

@@ -308,7 +308,7 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
     }
 
     RoadObject SpawnStraightRoad() {
-		RoadStraight straightRoad = MonoSingleton<ObjectPooler>.Instance.GetPooledObject<RoadStraight>();
+		RoadStraight straightRoad = ObjectPooler.Instance.GetPooledObject<RoadStraight>();
 
         SetupRoad(straightRoad);
 		// Straights spawned during a transition also drive this counter below zero; only a value
@@ -319,7 +319,7 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
     }
 
 	RoadObject SpawnTurnRoad(bool isLeft) {
-		RoadTurn turnRoad = MonoSingleton<ObjectPooler>.Instance.GetPooledObject<RoadTurn>();
+		RoadTurn turnRoad = ObjectPooler.Instance.GetPooledObject<RoadTurn>();
 
         SetupRoad(turnRoad);
 		turnRoad.SetFlip(isLeft);
@@ -328,7 +328,7 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
     }
 	
 	RoadObject SpawnFullTurnRoad(bool isLeft) {
-		FullTurnRoad turnRoad = MonoSingleton<ObjectPooler>.Instance.GetPooledObject<FullTurnRoad>();
+		FullTurnRoad turnRoad = ObjectPooler.Instance.GetPooledObject<FullTurnRoad>();
 
         SetupRoad(turnRoad);
 		turnRoad.SetFlip(isLeft);
@@ -337,7 +337,7 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
     }
     
     RoadObject SpawnBackRoad(bool isLeft) {
-		RoadBackTurn turnRoad = MonoSingleton<ObjectPooler>.Instance.GetPooledObject<RoadBackTurn>();
+		RoadBackTurn turnRoad = ObjectPooler.Instance.GetPooledObject<RoadBackTurn>();
 
         SetupRoad(turnRoad);
 		turnRoad.SetFlip(isLeft);

@@ -52,7 +52,7 @@ public abstract class RoadObject : PoolableObject
 			Gizmos.DrawWireSphere(PivotPoint.position, outerPerfectRadius);
 
 			Gizmos.color = Color.yellow.ChangeAlpha(0.5f);
-			Gizmos.DrawWireSphere(GetPerfectPoint().position, MonoSingleton<GameManager>.Instance.GameSettings.PerfectEndPointDistance);
+			Gizmos.DrawWireSphere(GetPerfectPoint().position, GameManager.Instance.GameSettings.PerfectEndPointDistance);
 		}
 	}
 
@@ -114,12 +114,12 @@ public abstract class RoadObject : PoolableObject
 
 	public float GetInnerPerfectRadius()
 	{
-		return GetBaseRadius() - MonoSingleton<GameManager>.Instance.GameSettings.PerfectDistanceThreshold;
+		return GetBaseRadius() - GameManager.Instance.GameSettings.PerfectDistanceThreshold;
 	}
 
 	public float GetOuterPerfectRadius()
 	{
-		return GetBaseRadius() + MonoSingleton<GameManager>.Instance.GameSettings.PerfectDistanceThreshold;
+		return GetBaseRadius() + GameManager.Instance.GameSettings.PerfectDistanceThreshold;
 	}
 
 	public virtual void SetPointIndex(int index, Color textColor)
@@ -145,13 +145,13 @@ public abstract class RoadObject : PoolableObject
 			// FeverDial cross-fades the two road sets: perfect sprites get FeverDial as alpha and
 			// normal sprites get 1 minus it. Sprites that are close to transparent, at alpha 0.01
 			// or below, are turned off.
-			perfectSprite.color = perfectSprite.color.ChangeAlpha(MonoSingleton<GameManager>.Instance.FeverDial);
+			perfectSprite.color = perfectSprite.color.ChangeAlpha(GameManager.Instance.FeverDial);
 			perfectSprite.enabled = perfectSprite.color.a > 0.01f;
 		}
 
 		foreach (var normalSprite in normalRoads)
 		{
-			normalSprite.color = normalSprite.color.ChangeAlpha(1f - MonoSingleton<GameManager>.Instance.FeverDial);
+			normalSprite.color = normalSprite.color.ChangeAlpha(1f - GameManager.Instance.FeverDial);
 			normalSprite.enabled = normalSprite.color.a > 0.01f;
 		}
 	}
@@ -210,7 +210,7 @@ public abstract class RoadObject : PoolableObject
 	{
 		// The ruby is parented to this piece so it moves with it, and the position is local to the
 		// piece.
-		var ruby = MonoSingleton<ObjectPooler>.Instance.GetPooledObject<RubyItem>();
+		var ruby = ObjectPooler.Instance.GetPooledObject<RubyItem>();
 		ruby.transform.SetParent(transform);
 		ruby.transform.localPosition = position;
 		ruby.transform.rotation = Quaternion.identity;

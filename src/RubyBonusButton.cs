@@ -16,7 +16,7 @@ public class RubyBonusButton : RGMonoBehaviour
 
 	private void Start()
 	{
-		bonusAmountText.text = MonoSingleton<GameManager>.Instance.GameSettings.BonusRubyButtonIncrease.ToString();
+		bonusAmountText.text = GameManager.Instance.GameSettings.BonusRubyButtonIncrease.ToString();
 	}
 
 	public void OnTap()
@@ -128,10 +128,10 @@ public class RubyBonusButton : RGMonoBehaviour
 		{
 			isRewarded = false;
 
-			if (MonoSingleton<GameManager>.Instance.CurrencyPanel != null)
+			if (GameManager.Instance.CurrencyPanel != null)
 			{
-				MonoSingleton<GameManager>.Instance.CurrencyPanel.AddValueWithAnimation(transform,
-					MonoSingleton<GameManager>.Instance.GameSettings.BonusRubyButtonIncrease, true);
+				GameManager.Instance.CurrencyPanel.AddValueWithAnimation(transform,
+					GameManager.Instance.GameSettings.BonusRubyButtonIncrease, true);
 			}
 
 			SoundManager.PlaySound(AudioTypes.RubyBonus);

@@ -25,12 +25,12 @@ public class RubyItem : PoolableObject
 	{
 		// Fever mode doubles the value, so the label must match the amount passed to
 		// IncreaseCurrency.
-		collectedAmount.text = MonoSingleton<GameManager>.Instance.IsFeverMode ? "+2" : "+1";
+		collectedAmount.text = GameManager.Instance.IsFeverMode ? "+2" : "+1";
 
 		animator.SetTrigger("Collect");
 
-		MonoSingleton<MissionsManager>.Instance.EventReport(MissionsType.RubiesCollected,
-			MonoSingleton<GameManager>.Instance.IsFeverMode ? 2 : 1);
+		MissionsManager.Instance.EventReport(MissionsType.RubiesCollected,
+			GameManager.Instance.IsFeverMode ? 2 : 1);
 
 		SoundManager.PlaySound(AudioTypes.RubyCollect);
 	}
@@ -43,7 +43,7 @@ public class RubyItem : PoolableObject
 			RubyCollected();
 
 			// Currency is credited here once for each car contact.
-			MonoSingleton<GameManager>.Instance.IncreaseCurrency(MonoSingleton<GameManager>.Instance.IsFeverMode ? 2 : 1);
+			GameManager.Instance.IncreaseCurrency(GameManager.Instance.IsFeverMode ? 2 : 1);
 		}
 	}
 }

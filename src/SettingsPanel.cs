@@ -211,6 +211,6 @@ public class SettingsPanel : RGMonoBehaviour
 
 	public void OnRestoreButtonTap()
 	{
-		MonoSingleton<PurchaseManager>.Instance.RestorePurchases();
+		PurchaseManager.Instance.RestorePurchases();
 	}
 }

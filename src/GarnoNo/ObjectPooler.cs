@@ -37,10 +37,10 @@ namespace GarnoNo
 
             // Deactivates every pooled object, including ones already inactive, so CleanUp runs on
             // those again too.
-            foreach(PoolableObject poolableObject in MonoSingleton<ObjectPooler>.Instance.PooledObjects)
+            foreach(PoolableObject poolableObject in ObjectPooler.Instance.PooledObjects)
             {
                 poolableObject.Deactivate();
-                poolableObject.transform.SetParent(MonoSingleton<ObjectPooler>.Instance.transform);
+                poolableObject.transform.SetParent(ObjectPooler.Instance.transform);
             }
         }
 

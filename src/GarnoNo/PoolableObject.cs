@@ -18,7 +18,7 @@ namespace GarnoNo
         {
             // Reparenting under the pooler keeps the object out of scenes that get unloaded.
             CleanUp();
-            transform.SetParent(MonoSingleton<ObjectPooler>.Instance.transform);
+            transform.SetParent(ObjectPooler.Instance.transform);
             gameObject.SetActive(false);
         }
     }

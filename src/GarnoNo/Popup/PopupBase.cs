@@ -30,7 +30,7 @@ namespace GarnoNo.Popup
                 foreach (var t in times)
                 {
                     // Reparented first so pooled objects are not destroyed along with the popup.
-                    t.transform.SetParent(MonoSingleton<ObjectPooler>.Instance.transform);
+                    t.transform.SetParent(ObjectPooler.Instance.transform);
                     t.Deactivate();
                 }
 
