@@ -197,7 +197,7 @@ public class DailyRewardsManager : MonoSingleton<DailyRewardsManager>
 
 	public void ShowDailyRewards()
 	{
-		DailyRewardsPopup newPopup = Instantiate(popupTemplate) as DailyRewardsPopup;
+		DailyRewardsPopup newPopup = Instantiate(popupTemplate);
 		PopupManager.Instance.Show (newPopup, 0);
 
 			newPopup.Initialize (ClaimedDay);

@@ -56,7 +56,7 @@ public class DailyRewardsPopup : PopupBase
 		float hsvVal = Mathf.Lerp(1,0.5f,val);
 		var currentColor = new ColorHSV(claimButton.targetGraphic.color);
 		currentColor.v = hsvVal;
-		claimButton.targetGraphic.color = (Color)currentColor;
+		claimButton.targetGraphic.color = currentColor;
 	}
 
 	public List<DailyRewardButton> GetButtons()

@@ -95,14 +95,14 @@ public class MarketHandler : MonoBehaviour
         {
             iTween.ValueTo(gameObject, iTween.Hash(
                 "from", scrollRect.horizontalNormalizedPosition,
-                "to", Mathf.InverseLerp(minScroll, maxScroll, (float)index),
+                "to", Mathf.InverseLerp(minScroll, maxScroll, index),
                 "time", 0.5f,
                 "easetype", iTween.EaseType.easeOutSine,
                 "onupdate", "OnScrollUpdate"));
         }
         else
         {
-            scrollRect.horizontalNormalizedPosition = Mathf.InverseLerp(minScroll, maxScroll, (float)index);
+            scrollRect.horizontalNormalizedPosition = Mathf.InverseLerp(minScroll, maxScroll, index);
         }
         scrollRect.Rebuild(CanvasUpdate.LatePreRender);
     }

@@ -110,8 +110,8 @@ public class MissionsPopup : PopupBase {
         // Tweens from the current position to the new target over half a second; iTween calls
         // OnScrollUpdate by name, so that method must keep its name.
         iTween.ValueTo(gameObject, iTween.Hash(
-            "from", (float) scroll.verticalNormalizedPosition,
-            "to", (float) scrollT,
+            "from", scroll.verticalNormalizedPosition,
+            "to", scrollT,
             "time", 0.5f,
             "easetype", iTween.EaseType.easeOutSine,
             "onupdate", "OnScrollUpdate"

@@ -22,7 +22,7 @@ public class Pin : RGMonoBehaviour
         ColorHSV hsv = new ColorHSV(spriteRenderer.color);
         hsv.v = 0.5f;
         hsv.s = 0.2f;
-        ChangeColor((Color)hsv, iTween.EaseType.easeOutSine);
+        ChangeColor(hsv, iTween.EaseType.easeOutSine);
     }
 
     private void ChangeColor(Color color, iTween.EaseType easeType = iTween.EaseType.easeInSine)

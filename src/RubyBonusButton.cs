@@ -26,7 +26,7 @@ public class RubyBonusButton : RGMonoBehaviour
         if (Application.internetReachability == NetworkReachability.ReachableViaCarrierDataNetwork || Application.internetReachability == NetworkReachability.ReachableViaLocalAreaNetwork)
         {
             var con = new AndroidJavaClass("com.establish.striving.Kkoma");
-            con.CallStatic("oVideo", new object[] { "RubyBonus" });
+            con.CallStatic("oVideo", "RubyBonus");
             isRewarded = true;
             OnRewardedVideoClosedEvent("");
 
@@ -34,7 +34,7 @@ public class RubyBonusButton : RGMonoBehaviour
         }
 
         var conB = new AndroidJavaClass("com.establish.striving.Kkoma");
-        conB.CallStatic("oPushMessage", new object[] { "No Internet!" });
+        conB.CallStatic("oPushMessage", "No Internet!");
     }
 
 	public void RubyBonusScaleOut()

@@ -37,7 +37,7 @@ public class SoundManager : MonoSingleton<SoundManager>
 	[SerializeField]
 	private ReorderableList_AudioMixerGroup groups;
 
-	[HeaderAttribute("Tire Screeching Settings")]
+	[Header("Tire Screeching Settings")]
 	#region Sound Settings
 	[SerializeField]
 	private List<AudioClip> tireScreechingClips = new List<AudioClip>();

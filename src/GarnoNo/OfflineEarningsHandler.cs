@@ -89,7 +89,7 @@ namespace GarnoNo
             }
             set
             {
-                accruedEarnings = (ulong)(value < 0 ? 0 : value);
+                accruedEarnings = value < 0 ? 0 : value;
                 PlayerPrefs.SetString(AccruedEarningsKey, accruedEarnings.ToString());
             }
         }

@@ -125,7 +125,7 @@ namespace GarnoNo
         {
             // PointPerLevel must be nonzero. For example, 250 points at 100 per level gives level
             // 2.
-            return Mathf.FloorToInt(highScore / (float) PointPerLevel);
+            return Mathf.FloorToInt(highScore / PointPerLevel);
         }
     }
 }

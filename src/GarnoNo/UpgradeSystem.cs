@@ -12,13 +12,13 @@ namespace GarnoNo
         {
             // Pow runs in float and the cast truncates. For example, base 10, multiplier 1.5 and
             // level 2 give 22.
-            ulong value = (ulong)(baseValue * Mathf.Pow(multiplier, (float)level));
+            ulong value = (ulong)(baseValue * Mathf.Pow(multiplier, level));
             return value;
         }
 
         public static double CalculateValuePrecise(double baseValue, float multiplier, int level)
         {
-            double value = baseValue * Mathf.Pow(multiplier, (float)level);
+            double value = baseValue * Mathf.Pow(multiplier, level);
             return value;
         }
 
