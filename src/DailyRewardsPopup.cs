@@ -25,7 +25,7 @@ public class DailyRewardsPopup : PopupBase
 	public void Initialize(int claimedDay)
 	{
 		SoundManager.PlaySound(AudioTypes.Popup);
-		float times = 0.1f;
+		float delayStep = 0.1f;
 		float start = 0.5f;
 		
 		claimButton.transform.localScale = Vector3.zero;
@@ -38,10 +38,10 @@ public class DailyRewardsPopup : PopupBase
 
 			iTween.ScaleTo(button.gameObject,
 				iTween.Hash("scale",Vector3.one,"time",0.25f,"delay",start,"easetype",iTween.EaseType.easeOutBack));
-			start += times;
+			start += delayStep;
 		}
 
-		start += times * 2;
+		start += delayStep * 2;
 		
 		iTween.ScaleTo(claimButton.gameObject,
 			iTween.Hash("scale",Vector3.one,"time",0.25f,"delay",start,"easetype",iTween.EaseType.easeOutBack));

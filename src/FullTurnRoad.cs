@@ -19,7 +19,7 @@ public class FullTurnRoad : RoadTurn
 	public override void ShowRubies (int count)
 	{
         float degreeValue = 10f;
-        float radiusDegree = 3.305f;
+        float radius = 3.305f;
         // Start angle lies between (count-1)*10 and 170, at least 5, so every 10 degree step stays
         // on the arc. With count 5 the start is 40 to 170, shifted by -90.
         float startDegree = Mathf.Max(Random.Range((count - 1) * degreeValue, 170f), 5f) - 90f;
@@ -27,8 +27,8 @@ public class FullTurnRoad : RoadTurn
         for (int i = 0; i < count; i++)
         {
             // The arc is centered 3.305 to the side, the same radius GetBaseRadius returns.
-            float x = 3.305f - radiusDegree * Mathf.Sin(Mathf.Deg2Rad * startDegree);
-            float y = (radiusDegree) * Mathf.Cos(Mathf.Deg2Rad * startDegree);
+            float x = 3.305f - radius * Mathf.Sin(Mathf.Deg2Rad * startDegree);
+            float y = radius * Mathf.Cos(Mathf.Deg2Rad * startDegree);
             SpawnRuby(new Vector3(x, y, 0f));
             startDegree += -degreeValue;
         }

@@ -56,15 +56,15 @@ public class MarketHandler : MonoBehaviour
         var phasingOffset = 0.1f;
         foreach (CarSetup carSetup in carDetails)
         {
-            var tempMarketButtons = Instantiate(marketButtonTemplate);
-            tempMarketButtons.transform.SetParent(contentTransform);
-            tempMarketButtons.transform.localScale = Vector3.one;
+            var marketButton = Instantiate(marketButtonTemplate);
+            marketButton.transform.SetParent(contentTransform);
+            marketButton.transform.localScale = Vector3.one;
             // Index follows the car list order, so it matches the position in marketButtons.
-            tempMarketButtons.Index = i++;
-            tempMarketButtons.Handler = this;
-            tempMarketButtons.RubyBonus = rubyBonusButton;
-            this.marketButtons.Add(tempMarketButtons);
-            tempMarketButtons.Setup(carSetup,phasing);
+            marketButton.Index = i++;
+            marketButton.Handler = this;
+            marketButton.RubyBonus = rubyBonusButton;
+            this.marketButtons.Add(marketButton);
+            marketButton.Setup(carSetup,phasing);
             phasing += phasingOffset;
         }
 

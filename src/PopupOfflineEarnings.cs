@@ -96,11 +96,11 @@ public class PopupOfflineEarnings : PopupBase
         var rubiesToSpawn = Random.Range(40, 50);
         for (int i = 0; i < rubiesToSpawn; i++)
         {
-            var ui_rubyPiece = ObjectPooler.Instance.GetPooledObject<UIRubyPiece>();
+            var rubyPiece = ObjectPooler.Instance.GetPooledObject<UIRubyPiece>();
             // Placed beside the popup rather than under it, so hiding the popup's content does not
             // hide them.
-            ui_rubyPiece.transform.SetParent(transform.parent);
-            ui_rubyPiece.StartAnimation();
+            rubyPiece.transform.SetParent(transform.parent);
+            rubyPiece.StartAnimation();
         }
     }
 }

@@ -63,8 +63,8 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
 
     private int forceToSpawnStraightCount = 0;
 
-    private int reverseTurnCount = 0;
-    private int turnCount = 0;
+    private int leftTurnCount = 0;
+    private int rightTurnCount = 0;
     private int straightCount = 0;
     private bool canAddBackTurn = false;
 
@@ -134,21 +134,21 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
 		// chance. The left and right counters cap how many turns in one direction can follow in a
 		// row, so the road does not curl into itself.
 		if(canAddBackTurn && currentRoadLevel > 0 && Random.Range(0, 3) == 1) {
-			if(reverseTurnCount < 1)
+			if(leftTurnCount < 1)
 				options.Add(RoadTypes.RightBackTurn);
-			if(turnCount < 1)
+			if(rightTurnCount < 1)
 				options.Add(RoadTypes.LeftBackTurn);
 		}
 
-		if(reverseTurnCount < 2) {
+		if(leftTurnCount < 2) {
 			options.Add(RoadTypes.LeftHalfTurn);
-			if(reverseTurnCount < 1)
+			if(leftTurnCount < 1)
 				options.Add(RoadTypes.LeftFullTurn);
 		}
 
-		if(turnCount < 2) {
+		if(rightTurnCount < 2) {
 			options.Add(RoadTypes.RightHalfTurn);
-			if(turnCount < 1)
+			if(rightTurnCount < 1)
 				options.Add(RoadTypes.RightFullTurn);
 		}
 		// A fourth straight in a row is not allowed unless no turn is possible; this keeps the
@@ -253,55 +253,55 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
     void IncreaseAddedCount(RoadTypes type) {
         if(type == RoadTypes.LeftHalfTurn) {
             canAddBackTurn = true;
-            reverseTurnCount++;
+            leftTurnCount++;
             straightCount = 0;
-            turnCount--;
+            rightTurnCount--;
         } else if(type == RoadTypes.RightHalfTurn) {
             canAddBackTurn = true;
-            reverseTurnCount--;
+            leftTurnCount--;
             straightCount = 0;
-            turnCount++;
+            rightTurnCount++;
         } else if(type == RoadTypes.LeftFullTurn) {
-            reverseTurnCount += 2;
+            leftTurnCount += 2;
             straightCount = 0;
-            turnCount -= 2;
+            rightTurnCount -= 2;
             canAddBackTurn = false;
         } else if(type == RoadTypes.RightFullTurn) {
-            reverseTurnCount -= 2;
+            leftTurnCount -= 2;
             straightCount = 0;
-            turnCount += 2;
+            rightTurnCount += 2;
             canAddBackTurn = false;
         } else if(type == RoadTypes.RightBackTurn) {
             canAddBackTurn = true;
-            reverseTurnCount++;
+            leftTurnCount++;
             straightCount = 0;
-            turnCount = 1;
+            rightTurnCount = 1;
         } else if(type == RoadTypes.LeftBackTurn) {
             canAddBackTurn = true;
-            reverseTurnCount = 1;
+            leftTurnCount = 1;
             straightCount = 0;
-            turnCount++;
+            rightTurnCount++;
         } else {
             straightCount++;
 
             // After more than 3 straights in a row, both turn counters loosen by one per straight.
             if(straightCount > 3) {
-                reverseTurnCount--;
-                turnCount--;
+                leftTurnCount--;
+                rightTurnCount--;
             }
         }
 
         // Both counters are kept within 0 to 2.
-        reverseTurnCount = Mathf.Min(
+        leftTurnCount = Mathf.Min(
             Mathf.Max(
-                reverseTurnCount,
+                leftTurnCount,
                 0
             ), 2
         );
 
-        turnCount = Mathf.Min(
+        rightTurnCount = Mathf.Min(
             Mathf.Max(
-                turnCount,
+                rightTurnCount,
                 0
             ), 2
         );
@@ -456,10 +456,10 @@ public class RoadFactory : MonoSingleton<RoadFactory> {
 
 	public RoadObject GetNextStraightRoad() {
 		RoadObject nextRoad = LastEnteredRoad;
-		int currenIndex = activeRoads.IndexOf(LastEnteredRoad);
+		int currentIndex = activeRoads.IndexOf(LastEnteredRoad);
 
 		// If no straight lies ahead, the last entered road is returned.
-		for(int i = currenIndex; i < activeRoads.Count; i++) {
+		for(int i = currentIndex; i < activeRoads.Count; i++) {
 			RoadObject road = activeRoads[i];
 			if(road != null && road.GetRoadType() == RoadTypes.Straight) {
 				nextRoad = road;

@@ -46,11 +46,11 @@ public class RoadStraight : RoadObject
 		var distance = 0.65f;
 
 		var x = 0f;
-		var random = 0.45f + (3.5f - ((count - 1) * distance)) / 2f;
+		var startY = 0.45f + (3.5f - ((count - 1) * distance)) / 2f;
 
 		for (var i = 0; i < count; i++)
 		{
-			var y = random + i * distance;
+			var y = startY + i * distance;
 
 			SpawnRuby(new Vector3(x, y, 0));
 		}

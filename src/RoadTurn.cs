@@ -45,16 +45,16 @@ public class RoadTurn : RoadObject
 		var distance = 10f;
 		var r = 4.575f;
 
-		var finalAngle = Mathf.Max(Random.Range((count - 1) * distance, 80f), 5f);
+		var angle = Mathf.Max(Random.Range((count - 1) * distance, 80f), 5f);
 
 		for (var i = 0; i < count; i++)
 		{
-			var x = 4.575f - r * Mathf.Sin(finalAngle * Mathf.Deg2Rad);
-			var y = r * Mathf.Cos(finalAngle * Mathf.Deg2Rad);
+			var x = 4.575f - r * Mathf.Sin(angle * Mathf.Deg2Rad);
+			var y = r * Mathf.Cos(angle * Mathf.Deg2Rad);
 
 			var ruby = SpawnRuby(new Vector3(x, y, 0));
 
-			finalAngle += -distance;
+			angle += -distance;
 		}
 	}
 

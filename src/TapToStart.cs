@@ -23,16 +23,16 @@ public class TapToStart : RGMonoBehaviour
 	/// </summary>
 	private void StartAnimation()
 	{
-		Hashtable _tablet = new Hashtable();
+		Hashtable fadeHash = new Hashtable();
 		{
-			_tablet.Add("from", text.color);
-			_tablet.Add("to", new Color(text.color.r, text.color.g, text.color.b, 0.3f));
-			_tablet.Add("time", 2.0f);
-			_tablet.Add("easetype", iTween.EaseType.easeInOutSine);
-			_tablet.Add("loopType", "pingPong");
-			_tablet.Add("onupdate", "OnColorUpdated");
+			fadeHash.Add("from", text.color);
+			fadeHash.Add("to", new Color(text.color.r, text.color.g, text.color.b, 0.3f));
+			fadeHash.Add("time", 2.0f);
+			fadeHash.Add("easetype", iTween.EaseType.easeInOutSine);
+			fadeHash.Add("loopType", "pingPong");
+			fadeHash.Add("onupdate", "OnColorUpdated");
 
-			iTween.ValueTo(gameObject, _tablet);
+			iTween.ValueTo(gameObject, fadeHash);
 		}
 	}
 	#endregion

@@ -68,7 +68,7 @@ public class TopPanel : RGMonoBehaviour
 	}
 	#endregion
 
-	#region Public Fucntions
+	#region Public Functions
 	public void UpdateTotalCurrency()
 	{
 		totalCurrency.text = RGUserDataManager.Instance.Currency.ToString();

@@ -29,9 +29,9 @@ public class UnlockRandomButton: MonoBehaviour
 
 		iTween.Stop(gameObject);
 
-		Vector3 tmp = transform.localScale;
+		Vector3 scale = transform.localScale;
 		// Scales by 7% above the current scale and loops back and forth.
-		iTween.ScaleTo(gameObject, iTween.Hash("scale", tmp * 1.07f, "time", 0.3f, "looptype", "pingpong", "easetype" , iTween.EaseType.easeInOutSine));
+		iTween.ScaleTo(gameObject, iTween.Hash("scale", scale * 1.07f, "time", 0.3f, "looptype", "pingpong", "easetype" , iTween.EaseType.easeInOutSine));
 	}
 
 	private void NotEnoughCurrencyState()

@@ -46,18 +46,18 @@ namespace GarnoNo
         /// <param name="vec2">Vec2.</param>
         public static float AngleBetweenVector2(Vector2 vec1, Vector2 vec2)
         {
-            Vector2 diference = vec2 - vec1;
+            Vector2 difference = vec2 - vec1;
             // The sign depends on whether vec2 is below vec1, giving -180..180; for example, (0,0)
             // to (0,-1) gives -90.
             float sign = (vec2.y < vec1.y) ? -1.0f : 1.0f;
-            return Vector2.Angle(Vector2.right, diference) * sign;
+            return Vector2.Angle(Vector2.right, difference) * sign;
         }
 
         public static float AngleBetweenVector3(Vector3 vec1, Vector3 vec2)
         {
-            Vector3 diference = vec2 - vec1;
+            Vector3 difference = vec2 - vec1;
             float sign = (vec2.y < vec1.y) ? -1.0f : 1.0f;
-            return Vector3.Angle(Vector3.right, diference) * sign;
+            return Vector3.Angle(Vector3.right, difference) * sign;
         }
 
         /// <returns>Return index with priority random system </returns>

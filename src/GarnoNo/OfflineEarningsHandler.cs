@@ -179,11 +179,11 @@ namespace GarnoNo
         public void ShowOfflineEarnings()
         {
             var seconds = elapsedSeconds;
-            var resuliantRubies = CalculateEarnings(seconds);
+            var resultantRubies = CalculateEarnings(seconds);
 
             if (OnCalculationFinish != null)
             {
-                OnCalculationFinish(resuliantRubies);
+                OnCalculationFinish(resultantRubies);
             }
             else
             {
@@ -195,7 +195,7 @@ namespace GarnoNo
             {
                 if (OnShortTermEarnings != null)
                 {
-                    OnShortTermEarnings(resuliantRubies);
+                    OnShortTermEarnings(resultantRubies);
                 }
                 else
                 {
@@ -205,7 +205,7 @@ namespace GarnoNo
             else
             {
                 // Kept so that CollectPressed reports the same amount the popup showed.
-                rubiesToCollect = resuliantRubies;
+                rubiesToCollect = resultantRubies;
                 PopupOfflineEarnings popup = Instantiate(offlineEarningsPopUpTemplate);
                 popup.OnButtonTap += CollectPressed;
                 popup.AnimTime = AnimTime;
@@ -220,14 +220,14 @@ namespace GarnoNo
         private ulong CalculateEarnings(ulong seconds)
         {
             // Example: 5 rubies per second over 600 seconds gives 3000 before any modifier.
-            ulong resuliantRubies = rubiesPerSecond * seconds;
+            ulong resultantRubies = rubiesPerSecond * seconds;
             if (CalculationModify != null)
             {
                 // If several modifiers were added, only the return value of the last one is used.
-                resuliantRubies = CalculationModify(resuliantRubies);
+                resultantRubies = CalculationModify(resultantRubies);
             }
 
-            return resuliantRubies;
+            return resultantRubies;
         }
 
         public void CollectPressed()

@@ -26,12 +26,12 @@ namespace GarnoNo.Popup
                     OnClose(this);
                 }
 
-                var times = transform.GetComponentsInChildren<PoolableObject>();
-                foreach (var t in times)
+                var pooledObjects = transform.GetComponentsInChildren<PoolableObject>();
+                foreach (var pooledObject in pooledObjects)
                 {
                     // Reparented first so pooled objects are not destroyed along with the popup.
-                    t.transform.SetParent(ObjectPooler.Instance.transform);
-                    t.Deactivate();
+                    pooledObject.transform.SetParent(ObjectPooler.Instance.transform);
+                    pooledObject.Deactivate();
                 }
 
                 gameObject.SetActive(false);
