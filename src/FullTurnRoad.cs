@@ -27,7 +27,7 @@ public class FullTurnRoad : RoadTurn
         for (int i = 0; i < count; i++)
         {
             // The arc is centered 3.305 to the side, the same radius GetBaseRadius returns.
-            float x = 3.305f - radius * Mathf.Sin(Mathf.Deg2Rad * startDegree);
+            float x = radius - radius * Mathf.Sin(Mathf.Deg2Rad * startDegree);
             float y = radius * Mathf.Cos(Mathf.Deg2Rad * startDegree);
             SpawnRuby(new Vector3(x, y, 0f));
             startDegree += -degreeValue;

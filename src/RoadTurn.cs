@@ -49,10 +49,10 @@ public class RoadTurn : RoadObject
 
 		for (var i = 0; i < count; i++)
 		{
-			var x = 4.575f - r * Mathf.Sin(angle * Mathf.Deg2Rad);
+			var x = r - r * Mathf.Sin(angle * Mathf.Deg2Rad);
 			var y = r * Mathf.Cos(angle * Mathf.Deg2Rad);
 
-			var ruby = SpawnRuby(new Vector3(x, y, 0));
+			SpawnRuby(new Vector3(x, y, 0));
 
 			angle += -distance;
 		}

@@ -162,8 +162,7 @@ namespace GarnoNo
 
             // Argument order is (min, max, val), unlike Mathf.Clamp.
             val = Clamp(start, end, val);
-            float v = (float)((double)(val - start) / (double)(end - start));
-            return v;
+            return (float)((double)(val - start) / (double)(end - start));
         }
 
         public static ulong Clamp(ulong min, ulong max, ulong val)
@@ -178,8 +177,7 @@ namespace GarnoNo
             // Float Random.Range includes 1, so max can be returned; min <= max is required as in
             // Lerp.
             float t = UnityEngine.Random.Range(0.0f, 1.0f);
-            ulong value = Lerp(min, max, t);
-            return value;
+            return Lerp(min, max, t);
         }
 
         /// <summary>

@@ -12,21 +12,18 @@ namespace GarnoNo
         {
             // Pow runs in float and the cast truncates. For example, base 10, multiplier 1.5 and
             // level 2 give 22.
-            ulong value = (ulong)(baseValue * Mathf.Pow(multiplier, level));
-            return value;
+            return (ulong)(baseValue * Mathf.Pow(multiplier, level));
         }
 
         public static double CalculateValuePrecise(double baseValue, float multiplier, int level)
         {
-            double value = baseValue * Mathf.Pow(multiplier, level);
-            return value;
+            return baseValue * Mathf.Pow(multiplier, level);
         }
 
         public static double CalculateLinearValue(double initialValue, int level, float multiplier = 1f)
         {
             // Level 0 always gives 0.
-            double value = initialValue * level * multiplier;
-            return value;
+            return initialValue * level * multiplier;
         }
     }
 }
